@@ -1,0 +1,227 @@
+using CSparse;
+using CSparse.Double.Factorization;
+using CSparse.Factorization;
+using CSparse.Storage;
+using MathNet.Numerics.LinearAlgebra.Double;
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+
+namespace MELLALOR.ASM
+{
+    /// <summary>
+    /// Assembles free equations only, solves K*u = F and then writes node displacements and bar
+    /// forces in place.
+    /// </summary>
+    public class TrussSolver
+    {
+        public void Solve(List<TrussNode> nodes, List<Truss> trusses, List<NodeLoad> loads)
+        {
+            // Numbering must run before assembly because GetDegreeOfFreedoms reads CoordNumbers.
+            var numbering = NumberNodes(nodes);
+            List<TrussNode> sortedNodes = numbering.sorted;
+            var numberOfNotFejectedCoordinates = numbering.numberOfNotFixedCoordinates;
+            CSparse.Double.DenseMatrix stiffMatrix = new CSparse.Double.DenseMatrix(numberOfNotFejectedCoordinates, numberOfNotFejectedCoordinates);
+            foreach (var truss in trusses)
+            {
+                var matrix = truss.GetGlobalStiffnessMatrix();
+                var ids = truss.GetDegreeOfFreedoms();
+                var numOfDOF = truss.DOF;
+                for (int i = 0; i < numOfDOF; i++)
+                {
+                    int id_i = ids[i];
+                    // Restrained equations are numbered at or beyond the free count, so this skips
+                    // them and drops fixed rows and columns.
+                    if (id_i >= numberOfNotFejectedCoordinates)
+                        continue;
+                    for (int j = 0; j < numOfDOF; j++)
+                    {
+                        int id_j = ids[j];
+                        if (id_j >= numberOfNotFejectedCoordinates)
+                            continue;
+                        // matrix[i, j] uses the position in the free list, which matches the 6x6
+                        // layout only when both ends are fully free.
+                        var val = matrix[i, j];
+                        if (val == 0)
+                            continue;
+                        stiffMatrix[id_i, id_j] += val;
+                    }
+                }
+            }
+
+            var forces = new double[numberOfNotFejectedCoordinates];
+
+            int I = 0;
+            foreach (var node in sortedNodes)
+            {
+                var meh = new List<NodeLoad>();
+                foreach (var eh in loads)
+                {
+                    if (eh.NodeLocation.IsCloseEnough(node.Location))
+                    {
+                        meh.Add(eh);
+                    }
+                }
+                // Loads on restrained directions are discarded, since those become reactions.
+                if (!node.IsSupported)
+                {
+                    var Fx = meh.Sum(l => l.Fx);
+                    var Fy = meh.Sum(l => l.Fy);
+                    var Fz = meh.Sum(l => l.Fz);
+                    forces[I] = Fx;
+                    forces[I + 1] = Fy;
+                    forces[I + 2] = Fz;
+
+                    I += 3;
+                }
+                else
+                if (node.IsSupported)
+                {
+                    var Fx = meh.Sum(l => l.Fx);
+                    var Fy = meh.Sum(l => l.Fy);
+                    var Fz = meh.Sum(l => l.Fz);
+                    if (node.Support.Ux == Restraint.Free)
+                    {
+                        forces[I] = Fx;
+                        I++;
+                    }
+                    if (node.Support.Uy == Restraint.Free)
+                    {
+                        forces[I] = Fy;
+                        I++;
+                    }
+                    if (node.Support.Uz == Restraint.Free)
+                    {
+                        forces[I] = Fz;
+                        I++;
+                    }
+
+
+                }
+            }
+            ISparseFactorization<double> sparseQR = null;
+            var mat = CSparse.Storage.CompressedColumnStorage<double>.OfMatrix(stiffMatrix) as CSparse.Double.SparseMatrix;
+            try
+            {
+                // Cholesky needs a symmetric positive definite matrix; a mechanism or an
+                // unconnected node breaks that.
+                sparseQR = SparseCholesky.Create(mat, ColumnOrdering.MinimumDegreeAtPlusA);
+            }
+            catch (Exception e)
+            {
+                // Fallback depends on the exception text. Any other failure leaves sparseQR null,
+                // so Solve throws.
+                if (e.Message.Contains("Matrix must be symmetric positive definite."))
+                {
+                    sparseQR = SparseQR.Create(mat, ColumnOrdering.Natural);
+                }
+            }
+            var result = new double[numberOfNotFejectedCoordinates];
+
+            sparseQR.Solve(forces, result);
+            foreach (var node in sortedNodes)
+                node.Displacement = GetDisplacement(node, result);
+
+            foreach(var truss in trusses)
+            {
+                var start = truss.Start.Displacement;
+                var end = truss.End.Displacement;
+
+                var actualDisplacement = new DenseVector(6);
+                actualDisplacement[0] = start.Ux;
+                actualDisplacement[1] = start.Uy;
+                actualDisplacement[2] = start.Uz;
+                actualDisplacement[3] = end.Ux;
+                actualDisplacement[4] = end.Uy;
+                actualDisplacement[5] = end.Uz;
+
+                DenseMatrix matrix = DenseMatrix.OfArray(truss.GetRotationMatrix());
+                var distances = matrix * actualDisplacement;
+                // Elongation divided by length gives strain. Example: E=200000, axial movements 0
+                // and 0.5, L=1000 gives stress 100.
+                var stress = truss.E * (distances[1] - distances[0])/ truss.Length;
+                var N = stress*truss.A;
+                truss.Force = new TrussForce(stress, N);
+            }
+        }
+        //Reorganizes the UD's in the order they're cared about
+        private (int numberOfNotFixedCoordinates, List<TrussNode> sorted) NumberNodes(List<TrussNode> nodes)
+        {
+            int numberOfNotFixedCoordinates = 0;
+            var soredNodes = nodes.OrderBy(i => i.DOF).ToList();
+            var index = 0;
+            foreach (var node in soredNodes)
+            {
+                node.Index = index;
+                numberOfNotFixedCoordinates += node.DOF;
+                index++;
+            }
+            Queue<int> FreeDOF = new Queue<int>(Enumerable.Range(0, numberOfNotFixedCoordinates));
+            // Restrained slots total 3 per node minus n, so every node gets exactly three numbers.
+            Queue<int> SupportedDOF = new Queue<int>(Enumerable.Range(numberOfNotFixedCoordinates, soredNodes.Count*3 - numberOfNotFixedCoordinates));
+            foreach (var node in soredNodes)
+            {
+                node.CoordNumbers.Clear();
+                if (!node.IsSupported)
+                {
+                    node.CoordNumbers.Add(FreeDOF.Dequeue());
+                    node.CoordNumbers.Add(FreeDOF.Dequeue());
+                    node.CoordNumbers.Add(FreeDOF.Dequeue());
+                }
+                else
+                {
+                    if (node.Support.Ux == Restraint.Free)
+                        node.CoordNumbers.Add(FreeDOF.Dequeue());
+                    else
+                        node.CoordNumbers.Add(SupportedDOF.Dequeue());
+
+
+                    if (node.Support.Uy == Restraint.Free)
+                        node.CoordNumbers.Add(FreeDOF.Dequeue());
+                    else
+                        node.CoordNumbers.Add(SupportedDOF.Dequeue());
+
+
+                    if (node.Support.Uz == Restraint.Free)
+                        node.CoordNumbers.Add(FreeDOF.Dequeue());
+                    else
+                        node.CoordNumbers.Add(SupportedDOF.Dequeue());
+                }
+            }
+            return (numberOfNotFixedCoordinates, soredNodes);
+        }
+
+
+
+        private Displacement GetDisplacement(TrussNode node, double[] displacementVector)
+        {
+            Displacement result = new Displacement(0, 0, 0);
+            //X
+            if (node.CoordNumbers[0] < displacementVector.Length)
+            {
+                if (!double.IsNaN(displacementVector[node.CoordNumbers[0]]))
+                {
+                    result.Ux = displacementVector[node.CoordNumbers[0]];
+                }
+            }
+            //Y
+            if (node.CoordNumbers[1] < displacementVector.Length)
+            {
+                if (!double.IsNaN(displacementVector[node.CoordNumbers[1]]))
+                {
+                    result.Uy = displacementVector[node.CoordNumbers[1]];
+                }
+            }
+            //Z
+            if (node.CoordNumbers[2] < displacementVector.Length)
+            {
+                if (!double.IsNaN(displacementVector[node.CoordNumbers[2]]))
+                {
+                    result.Uz = displacementVector[node.CoordNumbers[2]];
+                }
+            }
+            return result;
+        }
+    }
+}
