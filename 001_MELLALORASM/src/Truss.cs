@@ -48,8 +48,8 @@ namespace MELLALOR.ASM
         }
 
         /// <summary>
-        /// Count of free translations over both ends, between 0 and 6; it must match the length of
-        /// GetDegreeOfFreedoms because the solver loops over this count.
+        /// Count of free translations over both ends, between 0 and 6: the length of
+        /// GetDegreeOfFreedoms.
         /// </summary>
         public int DOF
         {
@@ -113,8 +113,7 @@ namespace MELLALOR.ASM
         }
         /// <summary>
         /// Returns equation numbers of the free translations only, in start-then-end and X,Y,Z
-        /// order. These indexes do not line up with the 6x6 matrix rows once an end is partly
-        /// restrained.
+        /// order.
         /// </summary>
         public List<int> GetDegreeOfFreedoms()
         {

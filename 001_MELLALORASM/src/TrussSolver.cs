@@ -18,7 +18,7 @@ namespace MELLALOR.ASM
     {
         public void Solve(List<TrussNode> nodes, List<Truss> trusses, List<NodeLoad> loads)
         {
-            // Numbering must run before assembly because GetDegreeOfFreedoms reads CoordNumbers.
+            // Numbering must run before assembly because assembly reads CoordNumbers.
             var numbering = NumberNodes(nodes);
             List<TrussNode> sortedNodes = numbering.sorted;
             var numberOfNotFejectedCoordinates = numbering.numberOfNotFixedCoordinates;
@@ -26,8 +26,9 @@ namespace MELLALOR.ASM
             foreach (var truss in trusses)
             {
                 var matrix = truss.GetGlobalStiffnessMatrix();
-                var ids = truss.GetDegreeOfFreedoms();
-                var numOfDOF = truss.DOF;
+                // Equation numbers in the 6x6 layout: start X, Y, Z then end X, Y, Z.
+                var ids = truss.Start.CoordNumbers.Concat(truss.End.CoordNumbers).ToList();
+                var numOfDOF = ids.Count;
                 for (int i = 0; i < numOfDOF; i++)
                 {
                     int id_i = ids[i];
@@ -40,8 +41,6 @@ namespace MELLALOR.ASM
                         int id_j = ids[j];
                         if (id_j >= numberOfNotFejectedCoordinates)
                             continue;
-                        // matrix[i, j] uses the position in the free list, which matches the 6x6
-                        // layout only when both ends are fully free.
                         var val = matrix[i, j];
                         if (val == 0)
                             continue;
