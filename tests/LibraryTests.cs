@@ -100,7 +100,8 @@ namespace MELLALOR.ASM.Tests
             var column = new Truss(new Point3D(0, 0, 0).ToNode(), new Point3D(0, 0, 2000).ToNode(), 200000, 1) { Iyy = 1e6, Izz = 2e6 };
             Assert.Equal(493480.2, column.CalculateBucklingStrengthIyy(1), 1);
             Assert.Equal(986960.4, column.CalculateBucklingStrengthIzz(1), 1);
-            Assert.Equal(246740.1, column.CalculateBucklingStrengthIyy(2), 1);
+            Assert.Equal(123370.1, column.CalculateBucklingStrengthIyy(2), 1);
+            Assert.Equal(3947841.8, column.CalculateBucklingStrengthIzz(0.5), 1);
         }
 
         [Fact]

@@ -173,19 +173,19 @@ namespace MELLALOR.ASM
         }
 
         /// <summary>
-        /// Euler buckling load pi^2*E*I/(k*L^2), with k multiplying L^2 as given. Example:
+        /// Euler buckling load pi^2*E*I/(k*L)^2, with k the effective length factor. Example:
         /// E=200000, Iyy=1e6, L=2000, k=1 gives about 493480.
         /// </summary>
         public double CalculateBucklingStrengthIyy(double k)
         {
             double numerator = Math.PI * Math.PI * E * Iyy;
-            double denominator = k * Length * Length;
+            double denominator = k * k * Length * Length;
             return (numerator / denominator);
         }
         public double CalculateBucklingStrengthIzz(double k)
         {
             double numerator = Math.PI * Math.PI * E * Izz;
-            double denominator = k * Length * Length;
+            double denominator = k * k * Length * Length;
             return (numerator / denominator);
         }
     }
