@@ -50,7 +50,7 @@ namespace MELLALOR.ASM
         }
         public override int GetHashCode()
         {
-            return HashCodeHelper.GetHas(Ux, Uy, Uz);
+            return HashCodeHelper.GetHash(Ux, Uy, Uz);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace MELLALOR.ASM
         /// Classic 17/23 multiply-add combine; unchecked int overflow just wraps under default
         /// compiler settings, which is harmless for a hash.
         /// </summary>
-        public static int GetHas(object v1, object v2)
+        public static int GetHash(object v1, object v2)
         {
             int hash = 17;
             hash = hash * 23 + v1.GetHashCode();
@@ -14,7 +14,7 @@ namespace MELLALOR.ASM
 
             return hash;
         }
-        public static int GetHas(object v1, object v2, object v3)
+        public static int GetHash(object v1, object v2, object v3)
         {
             int hash = 17;
             hash = hash * 23 + v1.GetHashCode();

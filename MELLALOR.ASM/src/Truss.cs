@@ -69,17 +69,17 @@ namespace MELLALOR.ASM
         public double[,] GetGlobalStiffnessMatrix()
         {
             double length = Length;
-            double number = EA / length;
+            double axialStiffness = EA / length;
             // A zero-length bar divides by zero here and fills the matrix with NaN.
             double l = (Line.EndPoint.X - Line.StartPoint.X) / length;
             double m = (Line.EndPoint.Y - Line.StartPoint.Y) / length;
             double n = (Line.EndPoint.Z - Line.StartPoint.Z) / length;
-            var v1 = l * l * number;
-            var v2 = m * m * number;
-            var v3 = n * n * number;
-            var v4 = l * m * number;
-            var v5 = l * n * number;
-            var v6 = m * n * number;
+            var v1 = l * l * axialStiffness;
+            var v2 = m * m * axialStiffness;
+            var v3 = n * n * axialStiffness;
+            var v4 = l * m * axialStiffness;
+            var v5 = l * n * axialStiffness;
+            var v6 = m * n * axialStiffness;
             double[,] mat = new double[6, 6];
 
             mat[0, 0] = v1; mat[0, 1] = v4; mat[0, 2] = v5;
@@ -102,9 +102,9 @@ namespace MELLALOR.ASM
         public double[,] GetLocalStiffnessMatrix()
         {
             double length = Length;
-            double number = EA / length;
-            var v1 = 1*number;
-            var v2 = -1*number;
+            double axialStiffness = EA / length;
+            var v1 = 1*axialStiffness;
+            var v2 = -1*axialStiffness;
             return new double[,]
             {
                 {  v1, v2 },

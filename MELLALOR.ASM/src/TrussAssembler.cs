@@ -9,10 +9,10 @@ namespace MELLALOR.ASM
     /// </summary>
     public class TrussAssembler
     {
-        public List<TrussNode> Assemble(List<Truss> givenTrusseses, List<Support> supports)
+        public List<TrussNode> Assemble(List<Truss> trusses, List<Support> supports)
         {
             List<TrussNode> nodes = new List<TrussNode>();
-            foreach (var t in givenTrusseses)
+            foreach (var t in trusses)
             {
                 bool startFound = false;
                 bool endFound = false;
@@ -54,9 +54,9 @@ namespace MELLALOR.ASM
 
             // Second pass rebinds each bar to the merged node objects, so the solver's
             // displacements reach every bar through shared references.
-            for (int i = 0; i < givenTrusseses.Count; i++)
+            for (int i = 0; i < trusses.Count; i++)
             {
-                Truss t = givenTrusseses[i];
+                Truss t = trusses[i];
                 TrussNode startNode = null;
                 TrussNode endNode = null;
 

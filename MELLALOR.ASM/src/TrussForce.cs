@@ -39,7 +39,7 @@ namespace MELLALOR.ASM
         }
         public override int GetHashCode()
         {
-            return HashCodeHelper.GetHas(Stress, N);
+            return HashCodeHelper.GetHash(Stress, N);
         }
     }
 }

@@ -21,8 +21,8 @@ namespace MELLALOR.ASM
             // Numbering must run before assembly because assembly reads CoordNumbers.
             var numbering = NumberNodes(nodes);
             List<TrussNode> sortedNodes = numbering.sorted;
-            var numberOfNotFejectedCoordinates = numbering.numberOfNotFixedCoordinates;
-            CSparse.Double.DenseMatrix stiffMatrix = new CSparse.Double.DenseMatrix(numberOfNotFejectedCoordinates, numberOfNotFejectedCoordinates);
+            var numberOfNotFixedCoordinates = numbering.numberOfNotFixedCoordinates;
+            CSparse.Double.DenseMatrix stiffMatrix = new CSparse.Double.DenseMatrix(numberOfNotFixedCoordinates, numberOfNotFixedCoordinates);
             foreach (var truss in trusses)
             {
                 var matrix = truss.GetGlobalStiffnessMatrix();
@@ -34,12 +34,12 @@ namespace MELLALOR.ASM
                     int id_i = ids[i];
                     // Restrained equations are numbered at or beyond the free count, so this skips
                     // them and drops fixed rows and columns.
-                    if (id_i >= numberOfNotFejectedCoordinates)
+                    if (id_i >= numberOfNotFixedCoordinates)
                         continue;
                     for (int j = 0; j < numOfDOF; j++)
                     {
                         int id_j = ids[j];
-                        if (id_j >= numberOfNotFejectedCoordinates)
+                        if (id_j >= numberOfNotFixedCoordinates)
                             continue;
                         var val = matrix[i, j];
                         if (val == 0)
@@ -49,25 +49,25 @@ namespace MELLALOR.ASM
                 }
             }
 
-            var forces = new double[numberOfNotFejectedCoordinates];
+            var forces = new double[numberOfNotFixedCoordinates];
 
             int I = 0;
             foreach (var node in sortedNodes)
             {
-                var meh = new List<NodeLoad>();
-                foreach (var eh in loads)
+                var nodeLoads = new List<NodeLoad>();
+                foreach (var load in loads)
                 {
-                    if (eh.NodeLocation.IsCloseEnough(node.Location))
+                    if (load.NodeLocation.IsCloseEnough(node.Location))
                     {
-                        meh.Add(eh);
+                        nodeLoads.Add(load);
                     }
                 }
                 // Loads on restrained directions are discarded, since those become reactions.
                 if (!node.IsSupported)
                 {
-                    var Fx = meh.Sum(l => l.Fx);
-                    var Fy = meh.Sum(l => l.Fy);
-                    var Fz = meh.Sum(l => l.Fz);
+                    var Fx = nodeLoads.Sum(l => l.Fx);
+                    var Fy = nodeLoads.Sum(l => l.Fy);
+                    var Fz = nodeLoads.Sum(l => l.Fz);
                     forces[I] = Fx;
                     forces[I + 1] = Fy;
                     forces[I + 2] = Fz;
@@ -77,9 +77,9 @@ namespace MELLALOR.ASM
                 else
                 if (node.IsSupported)
                 {
-                    var Fx = meh.Sum(l => l.Fx);
-                    var Fy = meh.Sum(l => l.Fy);
-                    var Fz = meh.Sum(l => l.Fz);
+                    var Fx = nodeLoads.Sum(l => l.Fx);
+                    var Fy = nodeLoads.Sum(l => l.Fy);
+                    var Fz = nodeLoads.Sum(l => l.Fz);
                     if (node.Support.Ux == Restraint.Free)
                     {
                         forces[I] = Fx;
@@ -99,26 +99,26 @@ namespace MELLALOR.ASM
 
                 }
             }
-            ISparseFactorization<double> sparseQR = null;
+            ISparseFactorization<double> factorization = null;
             var mat = CSparse.Storage.CompressedColumnStorage<double>.OfMatrix(stiffMatrix) as CSparse.Double.SparseMatrix;
             try
             {
                 // Cholesky needs a symmetric positive definite matrix; a mechanism or an
                 // unconnected node breaks that.
-                sparseQR = SparseCholesky.Create(mat, ColumnOrdering.MinimumDegreeAtPlusA);
+                factorization = SparseCholesky.Create(mat, ColumnOrdering.MinimumDegreeAtPlusA);
             }
             catch (Exception e)
             {
-                // Fallback depends on the exception text. Any other failure leaves sparseQR null,
-                // so Solve throws.
+                // Fallback depends on the exception text. Any other failure leaves factorization
+                // null, so Solve throws.
                 if (e.Message.Contains("Matrix must be symmetric positive definite."))
                 {
-                    sparseQR = SparseQR.Create(mat, ColumnOrdering.Natural);
+                    factorization = SparseQR.Create(mat, ColumnOrdering.Natural);
                 }
             }
-            var result = new double[numberOfNotFejectedCoordinates];
+            var result = new double[numberOfNotFixedCoordinates];
 
-            sparseQR.Solve(forces, result);
+            factorization.Solve(forces, result);
             foreach (var node in sortedNodes)
                 node.Displacement = GetDisplacement(node, result);
 
@@ -148,9 +148,9 @@ namespace MELLALOR.ASM
         private (int numberOfNotFixedCoordinates, List<TrussNode> sorted) NumberNodes(List<TrussNode> nodes)
         {
             int numberOfNotFixedCoordinates = 0;
-            var soredNodes = nodes.OrderBy(i => i.DOF).ToList();
+            var sortedNodes = nodes.OrderBy(i => i.DOF).ToList();
             var index = 0;
-            foreach (var node in soredNodes)
+            foreach (var node in sortedNodes)
             {
                 node.Index = index;
                 numberOfNotFixedCoordinates += node.DOF;
@@ -158,8 +158,8 @@ namespace MELLALOR.ASM
             }
             Queue<int> FreeDOF = new Queue<int>(Enumerable.Range(0, numberOfNotFixedCoordinates));
             // Restrained slots total 3 per node minus n, so every node gets exactly three numbers.
-            Queue<int> SupportedDOF = new Queue<int>(Enumerable.Range(numberOfNotFixedCoordinates, soredNodes.Count*3 - numberOfNotFixedCoordinates));
-            foreach (var node in soredNodes)
+            Queue<int> SupportedDOF = new Queue<int>(Enumerable.Range(numberOfNotFixedCoordinates, sortedNodes.Count*3 - numberOfNotFixedCoordinates));
+            foreach (var node in sortedNodes)
             {
                 node.CoordNumbers.Clear();
                 if (!node.IsSupported)
@@ -188,7 +188,7 @@ namespace MELLALOR.ASM
                         node.CoordNumbers.Add(SupportedDOF.Dequeue());
                 }
             }
-            return (numberOfNotFixedCoordinates, soredNodes);
+            return (numberOfNotFixedCoordinates, sortedNodes);
         }
 
 
