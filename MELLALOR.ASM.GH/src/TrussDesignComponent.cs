@@ -41,26 +41,26 @@ namespace MELLALOR.ASM.GH
             double pcrZZ = t.CalculateBucklingStrengthIzz(1);
 
             // Buckling ratio is |N| / Pcr. For example, |N| = 20000 N and Pcr = 80000 N give 0.25.
-            double Nzz = Math.Abs(t.Force.N) / pcrYY;
-            double Nyy = Math.Abs(t.Force.N) / pcrZZ;
+            double bucklingRatioYY = Math.Abs(t.Force.N) / pcrYY;
+            double bucklingRatioZZ = Math.Abs(t.Force.N) / pcrZZ;
 
             // A positive N is treated as tension, where buckling does not apply, so both buckling
             // ratios become 0 and only the stress ratio can govern.
             if (t.Force.N > 0) 
             { 
-                Nzz = 0;
-                Nyy = 0;
+                bucklingRatioYY = 0;
+                bucklingRatioZZ = 0;
             }
             // Stress ratio is |N| / A / σa. For example, N = -5000 N, A = 0.001 m^2 and σa = 250e6
             // N/m^2 give 5e6 / 250e6 = 0.02.
-            double s = Math.Abs(t.Force.N) / t.A / t.Allowed_σ;
-            double[] designArray = new double[] { Nzz, Nyy, s };
+            double stressRatio = Math.Abs(t.Force.N) / t.A / t.Allowed_σ;
+            double[] designArray = new double[] { bucklingRatioYY, bucklingRatioZZ, stressRatio };
 
             DA.SetData(0, pcrYY);
             DA.SetData(1, pcrZZ);
-            DA.SetData(2, Nzz);
-            DA.SetData(3, Nyy);
-            DA.SetData(4, s);
+            DA.SetData(2, bucklingRatioYY);
+            DA.SetData(3, bucklingRatioZZ);
+            DA.SetData(4, stressRatio);
             // MaxDR is the largest of the three ratios, so a value above 1 means at least one
             // check fails.
             DA.SetData(5, designArray.Max());
