@@ -34,8 +34,7 @@ namespace MELLALOR.ASM.GH
         /// </summary>
         public static bool HasSameLocation(this Rhino.Geometry.Point3d point, MathNet.Spatial.Euclidean.Point3D other)
         {
-            if (point.X == other.X && point.Y == other.Y && point.Z == other.Z) return true;
-            else return false;
+            return point.X == other.X && point.Y == other.Y && point.Z == other.Z;
         }
         public static Point3d ToPoint3d(this MathNet.Spatial.Euclidean.Point3D point) => new Point3d(point.X, point.Y, point.Z);
         /// <summary>

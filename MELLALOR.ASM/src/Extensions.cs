@@ -13,8 +13,7 @@ namespace MELLALOR.ASM
         /// </summary>
         public static bool IsCloseEnough(this Point3D point, Point3D other, double tolerance=0.001)
         {
-            var distance = point.DistanceTo(other);
-            return distance <= tolerance ? true : false;
+            return point.DistanceTo(other) <= tolerance;
         }
     }
 }

@@ -103,8 +103,8 @@ namespace MELLALOR.ASM
         {
             double length = Length;
             double axialStiffness = EA / length;
-            var v1 = 1*axialStiffness;
-            var v2 = -1*axialStiffness;
+            var v1 = axialStiffness;
+            var v2 = -axialStiffness;
             return new double[,]
             {
                 {  v1, v2 },

@@ -5,7 +5,6 @@ using CSparse.Storage;
 using MathNet.Numerics.LinearAlgebra.Double;
 using System;
 using System.Collections.Generic;
-using System.Dynamic;
 using System.Linq;
 
 namespace MELLALOR.ASM
@@ -75,7 +74,6 @@ namespace MELLALOR.ASM
                     I += 3;
                 }
                 else
-                if (node.IsSupported)
                 {
                     var Fx = nodeLoads.Sum(l => l.Fx);
                     var Fy = nodeLoads.Sum(l => l.Fy);
@@ -100,7 +98,7 @@ namespace MELLALOR.ASM
                 }
             }
             ISparseFactorization<double> factorization = null;
-            var mat = CSparse.Storage.CompressedColumnStorage<double>.OfMatrix(stiffMatrix) as CSparse.Double.SparseMatrix;
+            var mat = CSparse.Storage.CompressedColumnStorage<double>.OfMatrix(stiffMatrix);
             try
             {
                 // Cholesky needs a symmetric positive definite matrix; a mechanism or an
