@@ -155,7 +155,8 @@ namespace MELLALOR.ASM
                 index++;
             }
             Queue<int> FreeDOF = new Queue<int>(Enumerable.Range(0, numberOfNotFixedCoordinates));
-            // Restrained slots total 3 per node minus n, so every node gets exactly three numbers.
+            // Restrained slots total 3 per node minus the free count, so every node gets exactly
+            // three numbers.
             Queue<int> SupportedDOF = new Queue<int>(Enumerable.Range(numberOfNotFixedCoordinates, sortedNodes.Count*3 - numberOfNotFixedCoordinates));
             foreach (var node in sortedNodes)
             {
